@@ -1,0 +1,97 @@
+using UnityEngine;
+
+[ExecuteInEditMode]
+public class GameCommandGui : MonoBehaviour
+{
+	public GUISkin guiSkin;
+	public Texture archerTexture;
+	public Texture axTexture;
+	public Texture javelinTexture;
+	public TowerBehavior archerTower;
+	public TowerBehavior axTower;
+	public TowerBehavior javelinTower;
+//solving OnGUI scaling issue
+public float nativeVerticalResolution = 1200.0f;
+    [System.Serializable]
+    private class Tower
+    {
+       public string name;
+       public Texture texture;
+       public TowerBehavior tower;
+    }
+
+
+	private GUIStyle thumbnailStyle;
+	
+	void Start()
+	{
+		if (!guiSkin)
+		{
+			Debug.LogError("GUISkin not defined for GameCommandGUI.  Will use default skin.");
+		}
+		else
+		{
+			// If no skin is set, thumbnailStyle stays null for the buttons.
+			thumbnailStyle = guiSkin.FindStyle("ThumbnailButton");
+		}
+	}
+	
+	void OnGUI()
+	{
+		//Can scaling so everything is drawn based on a fixed screen height
+		if (guiSkin)
+		{
+			GUI.skin = guiSkin;
+		}
+
+		DrawTowerToolbar();
+
+		// The matrix is set after the toolbar is drawn, so it applies to later OnGUI calls; at a
+		// screen height of 600 the scale is 0.5.
+		GUI.matrix = Matrix4x4.TRS (Vector3.zero, Quaternion.identity, new Vector3(Screen.height / nativeVerticalResolution, Screen.height / nativeVerticalResolution, 1));
+	}
+	
+	void DrawTowerToolbar()
+	{
+		int boxWidth = Screen.height / 2;
+
+		int boxHeight = 217;
+		// Centres the 217-pixel group vertically, since boxWidth is half the screen height.
+		int groupY = boxWidth - boxHeight / 2;
+
+		GUI.BeginGroup(new Rect(10, groupY, 74, boxHeight), string.Empty, "LightBox");
+
+		if (GUI.Button(new Rect(5, 5, 64, 64), new GUIContent(archerTexture, "Archer"), thumbnailStyle))
+		{
+			SpawnTower(archerTower);
+		}
+
+		if (GUI.Button(new Rect(5, 74, 64, 64), new GUIContent(axTexture, "Ax Thrower"), thumbnailStyle))
+		{
+			SpawnTower(axTower);
+		}
+
+        if (GUI.Button(new Rect(5, 143, 64, 64), new GUIContent(javelinTexture, "Javelin Thrower"), thumbnailStyle))
+        {
+            SpawnTower(javelinTower);
+        }
+
+        GUI.EndGroup();
+
+		//draw tool tip after the group so it's not clipped and is drawn on top
+		if (GUI.tooltip != string.Empty)
+		{
+			// Needs guiSkin set, since FindStyle is called on it here.
+			GuiUtils.ShowTooltip(GUI.tooltip, guiSkin.FindStyle("Tooltip"));
+		}
+	}
+	
+	void SpawnTower(TowerBehavior tower)
+	{
+		// Each click clones the prefab; the copy stays disabled until PlaceableTower finishes
+		// placing it.
+		TowerBehavior inst = (TowerBehavior)Instantiate(tower);
+		inst.gameObject.AddComponent<PlaceableTower>();
+		inst.enabled = false;
+	}
+}
