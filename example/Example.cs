@@ -73,33 +73,17 @@ public static class Example {
 		}
 	}
 
-	static void BuildMenu() {
+	public static void BuildMenu() {
 		Camera(new Vector3(0, 1, -10), Quaternion.identity);
 		MainMenu menu = new GameObject("Main Menu").AddComponent<MainMenu>();
 		menu._guiSkin = Skin("SmallButton");
 		menu._backdrop = new Texture2D(1280, 720);
 	}
 
-	// The camera looks straight down from 80 units: 7.8 pixels a unit, x right and z up on screen.
-	static void BuildSandbox() {
-		Camera(new Vector3(0, 80, 0), Quaternion.Euler(90, 0, 0));
-		Box("Ground", new Vector3(0, -0.5f, 0), new Vector3(100, 1, 100), Utils.UserLayers.Ground);
-		Box("Rock", new Vector3(20, 1, 0), new Vector3(6, 2, 6), Utils.UserLayers.Obstacles);
-		new GameObject("A*").AddComponent<AstarPath>();
-
-		Goal goal = Child(null, "Goal", new Vector3(0, 0, 35)).AddComponent<Goal>();
-		goal._hpPrefab = Host.Prefab(() => Label(null, "Goal HP", Vector3.zero, "HP: %100"));
+	public static void BuildSandbox() {
+		Goal goal = Battlefield();
 		Transform spawn = Child(null, "Spawn", new Vector3(0, 0, -40)).transform;
-		CreepBehavior creep = Host.Prefab(() => {
-			GameObject c = new GameObject("Creep");
-			BoxCollider box = c.AddComponent<BoxCollider>();
-			box.size = new Vector3(1, 2, 1);
-			box.center = new Vector3(0, 1, 0);
-			Label(c, "Health", new Vector3(0, 2.5f, 0), "100%");
-			CreepBehavior behavior = c.AddComponent<CreepBehavior>();
-			behavior._attackRange = AggressiveCreature.AttackRange.VeryShort;
-			return behavior;
-		});
+		CreepBehavior creep = Creep("Creep");
 
 		Level level = new Level("Sandbox");
 		level.goal = goal;
@@ -110,20 +94,7 @@ public static class Example {
 		};
 		new GameObject("City").AddComponent<City>().levels = new List<Level> { level };
 
-		Projectile arrow = Host.Prefab(() => {
-			SphereCollider ball = new GameObject("Arrow").AddComponent<SphereCollider>();
-			ball.isTrigger = true;
-			ball.radius = 0.3f;
-			return ball.gameObject.AddComponent<Projectile>();
-		});
-		GameCommandGui gui = new GameObject("Command GUI").AddComponent<GameCommandGui>();
-		gui.guiSkin = Skin("ThumbnailButton", "LightBox", "Tooltip");
-		gui.archerTexture = new Texture2D(64, 64);
-		gui.axTexture = new Texture2D(64, 64);
-		gui.javelinTexture = new Texture2D(64, 64);
-		gui.archerTower = Tower("Archer", arrow);
-		gui.axTower = Tower("Ax Thrower", null);
-		gui.javelinTower = Tower("Javelin Thrower", arrow);
+		CommandGui();
 
 		GameObject scenery = Child(null, "Scenery", new Vector3(-30, 0, 20));
 		Material bark = new Material(), stone = new Material();
@@ -133,8 +104,57 @@ public static class Example {
 		scenery.AddComponent<CombineChildren>();
 	}
 
+	// The camera looks straight down from 80 units: 7.8 pixels a unit, x right and z up on screen.
+	// A ground of 100 x 100 units with its A* grid, a rock at (20, 0) and the goal at (0, 35).
+	public static Goal Battlefield() {
+		Camera(new Vector3(0, 80, 0), Quaternion.Euler(90, 0, 0));
+		Box("Ground", new Vector3(0, -0.5f, 0), new Vector3(100, 1, 100), Utils.UserLayers.Ground);
+		Box("Rock", new Vector3(20, 1, 0), new Vector3(6, 2, 6), Utils.UserLayers.Obstacles);
+		new GameObject("A*").AddComponent<AstarPath>();
+		Goal goal = Child(null, "Goal", new Vector3(0, 0, 35)).AddComponent<Goal>();
+		goal._hpPrefab = Host.Prefab(() => Label(null, "Goal HP", Vector3.zero, "HP: %100"));
+		return goal;
+	}
+
+	// A creep prefab with a box collider and a health label.
+	public static CreepBehavior Creep(string name) {
+		return Host.Prefab(() => {
+			GameObject c = new GameObject(name);
+			BoxCollider box = c.AddComponent<BoxCollider>();
+			box.size = new Vector3(1, 2, 1);
+			box.center = new Vector3(0, 1, 0);
+			Label(c, "Health", new Vector3(0, 2.5f, 0), "100%");
+			CreepBehavior behavior = c.AddComponent<CreepBehavior>();
+			behavior._attackRange = AggressiveCreature.AttackRange.VeryShort;
+			return behavior;
+		});
+	}
+
+	// The tower toolbar with its three towers.
+	public static GameCommandGui CommandGui() {
+		GameCommandGui gui = new GameObject("Command GUI").AddComponent<GameCommandGui>();
+		gui.guiSkin = Skin("ThumbnailButton", "LightBox", "Tooltip");
+		gui.archerTexture = new Texture2D(64, 64);
+		gui.axTexture = new Texture2D(64, 64);
+		gui.javelinTexture = new Texture2D(64, 64);
+		Projectile arrow = Arrow();
+		gui.archerTower = Tower("Archer", arrow);
+		gui.axTower = Tower("Ax Thrower", null);
+		gui.javelinTower = Tower("Javelin Thrower", arrow);
+		return gui;
+	}
+
+	public static Projectile Arrow() {
+		return Host.Prefab(() => {
+			SphereCollider ball = new GameObject("Arrow").AddComponent<SphereCollider>();
+			ball.isTrigger = true;
+			ball.radius = 0.3f;
+			return ball.gameObject.AddComponent<Projectile>();
+		});
+	}
+
 	// A tower: RedBox, GreenBox, a Collider box, a state label and two units.
-	static TowerBehavior Tower(string name, Projectile projectile) {
+	public static TowerBehavior Tower(string name, Projectile projectile) {
 		return Host.Prefab(() => {
 			GameObject t = new GameObject(name);
 			t.layer = (int)Utils.UserLayers.Towers;
@@ -159,7 +179,7 @@ public static class Example {
 		});
 	}
 
-	static Wave NewWave(CreepBehavior creep, Transform spawn, Wave.Pattern pattern, Wave.Trigger trigger, float offset, int count) {
+	public static Wave NewWave(CreepBehavior creep, Transform spawn, Wave.Pattern pattern, Wave.Trigger trigger, float offset, int count) {
 		Wave wave = new Wave();
 		wave.creepType = creep;
 		wave.spawnPoint = spawn;
@@ -170,26 +190,26 @@ public static class Example {
 		return wave;
 	}
 
-	static void Camera(Vector3 position, Quaternion rotation) {
+	public static void Camera(Vector3 position, Quaternion rotation) {
 		GameObject cam = Child(null, "Main Camera", position);
 		cam.transform.rotation = rotation;
 		cam.AddComponent<Camera>();
 	}
 
-	static GameObject Child(GameObject parent, string name, Vector3 localPosition) {
+	public static GameObject Child(GameObject parent, string name, Vector3 localPosition) {
 		GameObject go = new GameObject(name);
 		if (parent) go.transform.parent = parent.transform;
 		go.transform.localPosition = localPosition;
 		return go;
 	}
 
-	static void Box(string name, Vector3 position, Vector3 size, Utils.UserLayers layer) {
+	public static void Box(string name, Vector3 position, Vector3 size, Utils.UserLayers layer) {
 		GameObject go = Child(null, name, position);
 		go.layer = (int)layer;
 		go.AddComponent<BoxCollider>().size = size;
 	}
 
-	static GameObject Label(GameObject parent, string name, Vector3 localPosition, string text) {
+	public static GameObject Label(GameObject parent, string name, Vector3 localPosition, string text) {
 		GameObject go = Child(parent, name, localPosition);
 		go.AddComponent<TextMesh>().text = text;
 		go.AddComponent<TextBillboard>();
@@ -202,14 +222,14 @@ public static class Example {
 		return clip;
 	}
 
-	static GUISkin Skin(params string[] styles) {
+	public static GUISkin Skin(params string[] styles) {
 		GUISkin skin = new GUISkin();
 		skin.customStyles = Array.ConvertAll(styles, s => new GUIStyle { name = s });
 		return skin;
 	}
 
 	// A unit cube, its material the placeholder art.
-	static void Cube(GameObject parent, string name, Vector3 localPosition, Material material) {
+	public static void Cube(GameObject parent, string name, Vector3 localPosition, Material material) {
 		GameObject go = Child(parent, name, localPosition);
 		Mesh mesh = new Mesh();
 		mesh.vertices = new Vector3[8];

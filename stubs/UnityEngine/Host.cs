@@ -236,7 +236,7 @@ namespace UnityEngine {
 			for (Type t = from.GetType(); t != typeof(Component); t = t.BaseType) {
 				bool builtIn = t.Assembly == typeof(Component).Assembly;
 				foreach (FieldInfo f in t.GetFields(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)) {
-					if (f.IsNotSerialized || !builtIn && !f.IsPublic) continue;
+					if (f.IsDefined(typeof(NonSerializedAttribute), false) || !builtIn && !f.IsPublic) continue;
 					object value = f.GetValue(from);
 					Object mapped;
 					if (value is Object && map.TryGetValue((Object)value, out mapped)) value = mapped;
