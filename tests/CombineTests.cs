@@ -28,4 +28,21 @@ public class CombineTests {
 		Assert.Equal(15, woods.GetTriangles(0).Max());
 		Assert.All(new[] { "A", "B", "C", "Hidden" }, n => Assert.False(Play.Find(n).renderer.enabled));
 	}
+
+	[Fact]
+	public void OneMaterialGoesOntoTheParentItself() {
+		GameObject parent = null;
+		Material wood = new Material();
+		Play.Load(() => {
+			parent = Example.Child(null, "Scenery", Vector3.zero);
+			Example.Cube(parent, "A", new Vector3(1, 0, 0), wood);
+			Example.Cube(parent, "B", Vector3.zero, wood);
+			parent.AddComponent<CombineChildren>();
+		});
+		Play.Run(0.05f);
+		Assert.Empty(Play.All("Combined mesh"));
+		Assert.Equal(16, parent.GetComponent<MeshFilter>().mesh.vertices.Length);
+		Assert.True(parent.renderer.enabled);
+		Assert.Same(wood, parent.renderer.material);
+	}
 }
