@@ -69,7 +69,9 @@ public static class Example {
 		}
 		foreach (GameObject go in Host.Objects()) {
 			TextMesh text = go.GetComponent<TextMesh>();
-			Console.WriteLine("  " + go.name + " " + go.transform.position + (go.active ? "" : " inactive") + (text ? " \"" + text.text + "\"" : ""));
+			Animation animation = go.GetComponent<Animation>();
+			Console.WriteLine("  " + go.name + " " + go.transform.position + (go.active ? "" : " inactive") + (text ? " \"" + text.text + "\"" : "")
+				+ (animation && animation.clip ? " playing " + animation.clip.name : ""));
 		}
 	}
 

@@ -32,6 +32,8 @@ public class TowerTests {
 		Play.Run(0.1f);
 		Assert.Equal(TowerBehavior.State.Combat, tower.state);
 		Assert.Same(near.gameObject, tower.currentTarget);
+		TowerUnit[] units = tower.GetComponentsInChildren<TowerUnit>();
+		Assert.All(units, u => Assert.Equal("Attack", u.animation.clip.name));
 
 		// Two units split the tower's 160 a second: 80 a hit, each every 2 seconds.
 		GameObject arrow = null;
@@ -58,6 +60,7 @@ public class TowerTests {
 		Play.Run(0.1f);
 		Assert.Equal(TowerBehavior.State.Searching, tower.state);
 		Assert.Null(tower.currentTarget);
+		Assert.All(units, u => Assert.Equal("IdleCombat", u.animation.clip.name));
 	}
 
 	[Fact]
