@@ -30,16 +30,14 @@ namespace UnityEngine {
 		public Vector3[] vertices = new Vector3[0];
 		List<int[]> _triangles = new List<int[]> { new int[0] };
 
-		public int subMeshCount {
-			get { return _triangles.Count; }
-			set {
-				while (_triangles.Count < value) _triangles.Add(new int[0]);
-				if (_triangles.Count > value) _triangles.RemoveRange(value, _triangles.Count - value);
-			}
-		}
+		public int subMeshCount { get { return _triangles.Count; } }
 
 		public int[] GetTriangles(int submesh) { return _triangles[submesh]; }
-		public void SetTriangles(int[] triangles, int submesh) { _triangles[submesh] = triangles; }
+
+		// A new submesh when submesh is one past the last.
+		public void SetTriangles(int[] triangles, int submesh) {
+			if (submesh == _triangles.Count) _triangles.Add(triangles); else _triangles[submesh] = triangles;
+		}
 	}
 
 	public class Material : Object {
