@@ -131,11 +131,12 @@ public class LevelTests {
 		GameObject tower = Play.Find("Archer(Clone)");
 		Assert.True(tower.GetComponent<PlaceableTower>());
 		Assert.False(tower.GetComponent<TowerBehavior>().enabled);
+		System.Func<(bool, bool)> boxes = () => (tower.transform.FindChild("RedBox").active, tower.transform.FindChild("GreenBox").active);
 
 		// Over the rock at (20, 0): red, and Cam1 does nothing.
 		Host.MoveMouse(796, 360);
 		Play.Run(0.2f);
-		Assert.Equal((true, false), (tower.transform.FindChild("RedBox").active, tower.transform.FindChild("GreenBox").active));
+		Assert.Equal((true, false), boxes());
 		Host.Press("Cam1");
 		Play.Run(0.1f);
 		Assert.True(tower.GetComponent<PlaceableTower>());
@@ -143,12 +144,12 @@ public class LevelTests {
 		// Across the creep's route at (0, 0).
 		Host.MoveMouse(640, 360);
 		Play.Run(0.2f);
-		Assert.Equal((false, true), (tower.transform.FindChild("RedBox").active, tower.transform.FindChild("GreenBox").active));
+		Assert.Equal((false, true), boxes());
 		Host.Press("Cam1");
 		Play.Run(0.1f);
 		Assert.False(tower.GetComponent<PlaceableTower>());
 		Assert.True(tower.GetComponent<TowerBehavior>().enabled);
-		Assert.Equal((false, false), (tower.transform.FindChild("RedBox").active, tower.transform.FindChild("GreenBox").active));
+		Assert.Equal((false, false), boxes());
 		Bounds b = tower.transform.FindChild("Collider").GetComponent<BoxCollider>().bounds;
 		System.Func<Vector3, bool> inside = p => Mathf.Abs(p.x - b.center.x) <= b.extents.x && Mathf.Abs(p.z - b.center.z) <= b.extents.z;
 		Node[] blocked = AstarPath.active.graphs[0].nodes.Where(n => inside(n.position)).ToArray();

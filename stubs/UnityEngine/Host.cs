@@ -137,20 +137,14 @@ namespace UnityEngine {
 		}
 
 		static List<MonoBehaviour> Behaviours() {
-			List<MonoBehaviour> list = new List<MonoBehaviour>();
-			foreach (GameObject go in LiveObjects()) {
-				foreach (Component c in go._components) {
-					if (c is MonoBehaviour && c._awoken) list.Add((MonoBehaviour)c);
-				}
-			}
-			return list;
+			return LiveComponents<MonoBehaviour>().FindAll(b => b._awoken);
 		}
 
-		internal static List<Collider> LiveColliders() {
-			List<Collider> list = new List<Collider>();
+		internal static List<T> LiveComponents<T>() where T : Component {
+			List<T> list = new List<T>();
 			foreach (GameObject go in LiveObjects()) {
 				foreach (Component c in go._components) {
-					if (c is Collider) list.Add((Collider)c);
+					if (c is T) list.Add((T)c);
 				}
 			}
 			return list;

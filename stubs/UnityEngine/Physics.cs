@@ -109,7 +109,7 @@ namespace UnityEngine {
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask) {
 			hitInfo = new RaycastHit();
 			float best = -1;
-			foreach (Collider c in Host.LiveColliders()) {
+			foreach (Collider c in Host.LiveComponents<Collider>()) {
 				if ((layerMask & (1 << c.gameObject.layer)) == 0) continue;
 				float t = c.Cast(ray);
 				if (t >= 0 && t <= maxDistance && (best < 0 || t < best)) best = t;
@@ -124,7 +124,7 @@ namespace UnityEngine {
 		static HashSet<(Collider, Collider)> s_touching = new HashSet<(Collider, Collider)>();
 
 		internal static void Step() {
-			List<Collider> all = Host.LiveColliders();
+			List<Collider> all = Host.LiveComponents<Collider>();
 			HashSet<(Collider, Collider)> now = new HashSet<(Collider, Collider)>();
 			List<(Collider, Collider)> entered = new List<(Collider, Collider)>();
 			for (int i = 0; i < all.Count; i++) {
