@@ -80,8 +80,11 @@ public class Character
 			// ref: http://stackoverflow.com/questions/1408230/net-binaryserialize-across-applications
 			bf.Binder = new VersionDeserializationBinder();
 
-			_character._data = (Character.Data)bf.Deserialize(stream);
-			stream.Close();
+			try {
+				_character._data = (Character.Data)bf.Deserialize(stream);
+			} finally {
+				stream.Close();
+			}
 		}
 		return _character;
 	}

@@ -31,7 +31,7 @@ public float nativeVerticalResolution = 1200.0f;
 		}
 		else
 		{
-			// If no skin is set, thumbnailStyle stays null for the buttons.
+			// If no skin is set, OnGUI gives the buttons the default skin's button style.
 			thumbnailStyle = guiSkin.FindStyle("ThumbnailButton");
 		}
 	}
@@ -43,11 +43,15 @@ public float nativeVerticalResolution = 1200.0f;
 		{
 			GUI.skin = guiSkin;
 		}
+		else
+		{
+			thumbnailStyle = GUI.skin.button;
+		}
 
 		DrawTowerToolbar();
 
-		// The matrix is set after the toolbar is drawn, so it applies to later OnGUI calls; at a
-		// screen height of 600 the scale is 0.5.
+		// The matrix is set after the toolbar is drawn, and each OnGUI call starts unscaled, so the
+		// toolbar and its tooltip keep screen pixels.
 		GUI.matrix = Matrix4x4.TRS (Vector3.zero, Quaternion.identity, new Vector3(Screen.height / nativeVerticalResolution, Screen.height / nativeVerticalResolution, 1));
 	}
 	
@@ -81,8 +85,8 @@ public float nativeVerticalResolution = 1200.0f;
 		//draw tool tip after the group so it's not clipped and is drawn on top
 		if (GUI.tooltip != string.Empty)
 		{
-			// Needs guiSkin set, since FindStyle is called on it here.
-			GuiUtils.ShowTooltip(GUI.tooltip, guiSkin.FindStyle("Tooltip"));
+			// Without a skin, the default skin's label style draws it.
+			GuiUtils.ShowTooltip(GUI.tooltip, guiSkin ? guiSkin.FindStyle("Tooltip") : GUI.skin.label);
 		}
 	}
 	

@@ -83,8 +83,8 @@ public class PlaceableTower : MonoBehaviour {
         // The new tower changes navigation paths, so regenerate paths for active creeps
         CreepBehavior.GenerateNewPaths();
 
-        redBox.active = false;
-        greenBox.active = false;
+        if(redBox) redBox.active = false;
+        if(greenBox) greenBox.active = false;
         // Remove the collider we added
         Transform c2 = transform.FindChild("Collider");
         if(c2) {

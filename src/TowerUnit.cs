@@ -184,7 +184,7 @@ public class TowerUnit : MonoBehaviour {
         float addedAttackOffsetTime = UnityEngine.Random.Range(0f, attackSpeed);
         _lastAttackTime = Time.time-addedAttackOffsetTime;
         if(attackAnimation) {
-            float animOffsetTime = addedAttackOffsetTime + attackFrame/attackAnimation.frameRate;
+            float animOffsetTime = addedAttackOffsetTime*_attackAnimationSpeed + attackFrame/attackAnimation.frameRate;
             animation[attackAnimation.name].time = animOffsetTime;
         }
     }

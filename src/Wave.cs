@@ -89,7 +89,9 @@ public class Wave {
 				    // The gap to the next creep is lineTimeOffset plus a random jitter. With 1.0
 				    // and 0.25 it falls between 0.75 and 1.25 seconds.
 				    timeUntilNextCreep = lineTimeOffset + Random.Range (-lineRandomOffset, lineRandomOffset);
-                    Finish();
+                    if (numLeftToSpawn <= 0) {
+                        Finish();
+                    }
 			    }
 			    break;
             }
@@ -114,7 +116,9 @@ public class Wave {
                 // Single spawns one creep per Update until numLeftToSpawn reaches zero. With
                 // numCreeps 10 that takes ten frames.
                 SpawnCreep();
-                Finish();
+                if (numLeftToSpawn <= 0) {
+                    Finish();
+                }
                 break;
             }
 		}

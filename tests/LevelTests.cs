@@ -68,7 +68,8 @@ public class LevelTests {
 		Dictionary<string, List<float>> spawned = new Dictionary<string, List<float>> {
 			{ "Line(Clone)", new List<float>() }, { "Cluster(Clone)", new List<float>() }, { "Single(Clone)", new List<float>() },
 		};
-		Field(new Vector3(0, 0, -40), spawn => new[] {
+		Wave[] waves = null;
+		Field(new Vector3(0, 0, -40), spawn => waves = new[] {
 			Example.NewWave(Example.Creep("Line"), spawn, Wave.Pattern.Line, Wave.Trigger.WithPrevious, 1, 3),
 			Example.NewWave(Example.Creep("Cluster"), spawn, Wave.Pattern.Cluster, Wave.Trigger.AfterPrevious, 0.5f, 3),
 			Example.NewWave(Example.Creep("Single"), spawn, Wave.Pattern.Single, Wave.Trigger.AfterPreviousDefeated, 0.5f, 2),
@@ -90,7 +91,7 @@ public class LevelTests {
 		Assert.InRange(line[2] - line[1], 0.75f, 1.25f);
 		Assert.Equal(3, cluster.Count);
 		Assert.Equal(cluster[0], cluster[2]);
-		Assert.InRange(cluster[0] - line[0], 0.5f, 0.6f);
+		Assert.InRange(cluster[0] - line[2], 0.5f, 0.6f);
 		foreach (GameObject c in Play.All("Cluster(Clone)")) {
 			Assert.Equal(0.5f, c.transform.position.y);
 		}
@@ -98,6 +99,8 @@ public class LevelTests {
 
 		foreach (CreepBehavior c in Creeps()) c.gameObject.BroadcastMessage("TakeDamage", 1000f);
 		float defeated = Time.time - start;
+		while (Play.All("Single(Clone)").Count == 0) watch(Play.FrameTime);
+		Assert.False(waves[2].isFinishedSpawning);
 		watch(1);
 		List<float> single = spawned["Single(Clone)"];
 		Assert.Equal(2, single.Count);

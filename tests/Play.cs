@@ -13,6 +13,7 @@ static class Play {
 
 	public static void Load(Action build) {
 		Host.SetScreen(1280, 720);
+		Host.MoveMouse(0, 0);
 		Host.AddScene("Test", build);
 		Host.LoadScene("Test");
 	}

@@ -62,6 +62,7 @@ public class RuleTests {
 			Example.Camera(new Vector3(10, 5, 0), Quaternion.identity);
 			label = Example.Label(null, "Label", Vector3.zero, "Hi");
 			label.transform.rotation = Quaternion.Euler(30, 0, 40);
+			Example.CommandGui().guiSkin = null;
 		});
 		Host.MoveMouse(1279, 2);
 		GuiUtils.ShowTooltip("A long tooltip", new GUIStyle());
@@ -77,5 +78,11 @@ public class RuleTests {
 		Assert.True(corner.x + corner.width <= 1275 && corner.y + corner.height <= 715);
 		Rect topLeft = Host.controls.Find(c => c.text == "Top left").rect;
 		Assert.Equal((5f, 5f), (topLeft.x, topLeft.y));
+
+		// The tower bar without a skin falls back to the default one for its tooltip.
+		Rect archer = Host.controls.Find(c => c.tooltip == "Archer").rect;
+		Host.MoveMouse(archer.x + 5, 720 - archer.y - 5);
+		Host.Frame(Play.FrameTime);
+		Assert.Contains(Host.controls, c => c.kind == "Label" && c.text == "Archer");
 	}
 }

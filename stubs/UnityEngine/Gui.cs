@@ -7,7 +7,7 @@ namespace UnityEngine {
 		public delegate void WindowFunction(int id);
 
 		public static GUISkin skin;
-		// Stays until it is set again.
+		// Reset for each OnGUI call.
 		public static Matrix4x4 matrix = Matrix4x4.identity;
 		public static bool enabled = true;
 		public static string tooltip = string.Empty;
@@ -16,6 +16,7 @@ namespace UnityEngine {
 
 		internal static void Begin() {
 			skin = new GUISkin();
+			matrix = Matrix4x4.identity;
 			enabled = true;
 			tooltip = string.Empty;
 			s_groups.Clear();

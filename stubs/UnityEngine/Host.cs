@@ -43,7 +43,6 @@ namespace UnityEngine {
 			}
 			s_destroyQueue.Clear();
 			Physics.Clear();
-			GUI.matrix = Matrix4x4.identity;
 			s_focus = -1;
 			s_awakeQueue = new List<Component>();
 			build();
