@@ -89,9 +89,7 @@ public class Wave {
 				    // The gap to the next creep is lineTimeOffset plus a random jitter. With 1.0
 				    // and 0.25 it falls between 0.75 and 1.25 seconds.
 				    timeUntilNextCreep = lineTimeOffset + Random.Range (-lineRandomOffset, lineRandomOffset);
-                    if (numLeftToSpawn <= 0) {
-                        Finish();
-                    }
+                    Finish();
 			    }
 			    break;
             }
@@ -116,9 +114,7 @@ public class Wave {
                 // Single spawns one creep per Update until numLeftToSpawn reaches zero. With
                 // numCreeps 10 that takes ten frames.
                 SpawnCreep();
-                if (numLeftToSpawn <= 0) {
-                    Finish();
-                }
+                Finish();
                 break;
             }
 		}
@@ -154,6 +150,10 @@ public class Wave {
     }
 
     private void Finish() {
+        // Spawning finishes only once the last creep is out.
+        if (numLeftToSpawn > 0) {
+            return;
+        }
         _timeFinishedSpawning = Time.time;
         _isFinishedSpawning = true;
     }
