@@ -12,7 +12,7 @@ public class Goal : MonoBehaviour {
 	private SphereCollider _sphere;
 
 	void Awake() { 
-		gameObject.layer = 12; // Goal layer
+		gameObject.layer = (int)Utils.UserLayers.Goals;
 
 		// _hpPrefab must be assigned. The label is not parented to the goal, so it has to be
 		// destroyed separately.
