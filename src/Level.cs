@@ -79,22 +79,22 @@ public class Level {
 			// The offset is counted from when the previous wave began spawning, or from level
 			// start if there is none.
 			case Wave.Trigger.WithPrevious:
-				float prevWaveTimeReference1 = timeLastWaveBegan;
-				if (prevWave != null) { prevWaveTimeReference1 = prevWave.timeBeganSpawning; }
+				float prevWaveBeganTime = timeLastWaveBegan;
+				if (prevWave != null) { prevWaveBeganTime = prevWave.timeBeganSpawning; }
 				// check for trigger delay
-				if (nextWave.tiggerTimeOffset < Time.time - prevWaveTimeReference1) {
+				if (nextWave.tiggerTimeOffset < Time.time - prevWaveBeganTime) {
 					StartWave(nextWave);
 				}
 				break;
 			case Wave.Trigger.AfterPrevious:
-				float prevWaveTimeReference2 = timeLastWaveBegan;
+				float prevWaveFinishedTime = timeLastWaveBegan;
 				bool finishedSpawning = true;
 				if (prevWave != null) { 
-					prevWaveTimeReference2 = prevWave.timeFinishedSpawning;
+					prevWaveFinishedTime = prevWave.timeFinishedSpawning;
 					finishedSpawning = prevWave.isFinishedSpawning;
 				}
 				// scheduled spawn times can empty eventually, in this case prev wave should override
-				if (finishedSpawning && nextWave.tiggerTimeOffset < Time.time - prevWaveTimeReference2) {
+				if (finishedSpawning && nextWave.tiggerTimeOffset < Time.time - prevWaveFinishedTime) {
 					StartWave(nextWave);
 				}
 				break;
