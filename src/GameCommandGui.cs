@@ -57,11 +57,11 @@ public float nativeVerticalResolution = 1200.0f;
 	
 	void DrawTowerToolbar()
 	{
-		int boxWidth = Screen.height / 2;
+		int centerY = Screen.height / 2;
 
 		int boxHeight = 217;
-		// Centres the 217-pixel group vertically, since boxWidth is half the screen height.
-		int groupY = boxWidth - boxHeight / 2;
+		// Centres the 217-pixel group vertically on the screen.
+		int groupY = centerY - boxHeight / 2;
 
 		GUI.BeginGroup(new Rect(10, groupY, 74, boxHeight), string.Empty, "LightBox");
 

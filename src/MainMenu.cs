@@ -51,8 +51,8 @@ public class MainMenu : MonoBehaviour
 		// Draw the major menu GUI:
 		DrawMainMenu();
 
-		int width = Screen.width/2;
-		int height = Screen.height/2;
+		int centerX = Screen.width/2;
+		int centerY = Screen.height/2;
 
 		// Draw other GUI elements:
 		if (state == State.PromptName) {
@@ -61,16 +61,16 @@ public class MainMenu : MonoBehaviour
 			windowRect.width = 350;
 			windowRect.height = 200;
 			// Centre the window. On a 1280 px wide screen this is 640 - 175 = 465.
-			windowRect.x = width - windowRect.width / 2;
-			windowRect.y = height - windowRect.height / 2;
+			windowRect.x = centerX - windowRect.width / 2;
+			windowRect.y = centerY - windowRect.height / 2;
 			// Both dialogs use window ID 0. That works because state lets only one of them be
 			// drawn in a frame.
 			windowRect = GUILayout.Window(0, windowRect, DrawPromptNameDialog, string.Empty);
 		} else if (state == State.PromptSkipTutorial) {
 			windowRect.width = 450;
 			windowRect.height = 150;
-			windowRect.x = width - windowRect.width / 2;
-			windowRect.y = height - windowRect.height / 2;
+			windowRect.x = centerX - windowRect.width / 2;
+			windowRect.y = centerY - windowRect.height / 2;
 			windowRect = GUILayout.Window(0, windowRect, DrawPromptSkipTutorialDialog, string.Empty);
 		}
 	}
