@@ -166,7 +166,6 @@ public class TowerUnit : MonoBehaviour {
             // Speed the attack animation to match the attack speed of the tower
             // i.e. we need to change the playback speed of the animation to match how fast the tower attacks
             float animLength = attackAnimation.length;
-            float attackAnimOffsetTime = attackFrame/attackAnimation.frameRate;
             // Stretches the clip to match the attack interval. With attackSpeed 2 and a 1 second
             // clip, the speed is 0.5, giving one swing per attack. A zero interval falls back to
             // speed 1.
