@@ -17,7 +17,6 @@ public class PlaceableTower : MonoBehaviour {
             // The notifier turns this collider into a trigger and reports obstacle overlaps back
             // here by message.
             c.gameObject.AddComponent<TowerColliderNotifier>();
-            BoxCollider bc = c.GetComponent<BoxCollider>();
 			redBox = transform.FindChild("RedBox");
 			greenBox = transform.FindChild("GreenBox");
 			greenBox.active = true;
