@@ -112,8 +112,7 @@ public class Character
 #region Private Static Methods
 	private static bool IsValid(string name)
 	{
-		bool valid = false;
-		return valid;
+		return false;
 	}
 #endregion
 
