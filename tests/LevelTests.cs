@@ -99,7 +99,7 @@ public class LevelTests {
 
 		foreach (CreepBehavior c in Creeps()) c.gameObject.BroadcastMessage("TakeDamage", 1000f);
 		float defeated = Time.time - start;
-		while (Play.All("Single(Clone)").Count == 0) watch(Play.FrameTime);
+		for (float t = 0; spawned["Single(Clone)"].Count == 0 && t < 1; t += Play.FrameTime) watch(Play.FrameTime);
 		Assert.False(waves[2].isFinishedSpawning);
 		watch(1);
 		List<float> single = spawned["Single(Clone)"];
@@ -160,10 +160,11 @@ public class LevelTests {
 		Assert.All(blocked, n => Assert.False(n.walkable));
 
 		CreepBehavior creep = Creeps()[0];
-		while (creep.transform.position.z < 8) {
+		for (float t = 0; creep.transform.position.z < 8 && t < 30; t += Play.FrameTime) {
 			Host.Frame(Play.FrameTime);
 			Assert.False(inside(creep.transform.position));
 		}
+		Assert.True(creep.transform.position.z >= 8);
 
 		// A wall across the whole grid: the new path fails and the creep keeps its old one.
 		AstarPath.active.UpdateGraphs(new Bounds(new Vector3(0, 0, 10.5f), new Vector3(200, 1, 1)));
